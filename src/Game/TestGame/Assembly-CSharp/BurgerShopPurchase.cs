@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class BurgerShopPurchase : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	public void OnClick(){
+		VibroController.Vibrate ();
+		Singleton<Store>.Instance.PurchaseBurger (this);
+	}
+}
