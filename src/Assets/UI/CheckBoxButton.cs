@@ -33,7 +33,7 @@ public class CheckBoxButton : MonoBehaviour {
 			SoundController.SetSoundOn (true);
 			if (Singleton <GameController>.Instance.phase == GameController.PHASE.game) {
 				SoundController.PlayGameMusic ();
-			} else if (Singleton <GameController>.Instance.phase == GameController.PHASE.pregame) {
+			} else if (Singleton <GameController>.Instance.phase == GameController.PHASE.preGame) {
 				SoundController.PlayMenuTheme ();
 			}
 		} else {

@@ -49,6 +49,12 @@ public class GUIController : Singleton<GUIController> {
 		ingameUI = GameObject.Find ("/Canvas").transform.FindChild ("InGameUI").gameObject;
 		gameoverPanel = GameObject.Find ("/Canvas").transform.FindChild ("GameOverPanel").gameObject;
 		levelReachedUI = GameObject.Find ("/Canvas").transform.FindChild ("LevelReached").gameObject;
+		CharSelectionPanel charSelection = selectSkinPanel.GetComponent <CharSelectionPanel> ();
+		if (charSelection.skins.Count == 0) {
+			for (int i = 0; i < charSelection.characterUI.transform.childCount; i++) {
+				charSelection.skins.Add (charSelection.characterUI.transform.GetChild (i).GetComponent <Player_UI> ());
+			}
+		}
 		if (Singleton<GameController>.Instance.isDogPurchased) {
 			selectSkinPanel.GetComponent <CharSelectionPanel> ().HideDog_UI();
 		}

@@ -150,6 +150,11 @@ public class GameController : Singleton<GameController>
         StartPreGame();
     }
 
+    void Start()
+    {
+        Init();
+    }
+
     void Update()
     {
 

@@ -175,7 +175,7 @@ public class SoundController : Singleton<SoundController>
 	public static void PlayCoolCopSound (Enemy enemy)
 	{
 		if (isSoundEnabled) {
-			if (enemy.enemy_Type == Enemy.ENEMY_TYPE.TYPE0) {
+			if (enemy.enemy_Type == Enemy.ENEMY_TYPE.CoolCop) {
 				enemy.GetComponent<AudioSource> ().Play ();
 			} else {
 				Debug.LogError ("Incorrect enemy Type: " + enemy.enemy_Type);

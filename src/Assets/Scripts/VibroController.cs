@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public static class VibroController {
+
+	public static void Init () {
+	}
+
+	public static void Vibrate () {
+		Handheld.Vibrate ();
+	}
+}
