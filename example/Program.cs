@@ -88,6 +88,12 @@ public static class Host
 		}
 	}
 
+	static string Buttons (Transform panel)
+	{
+		var names = panel.GetComponentsInChildren<Button> ().Where (b => b.transform != panel).Select (b => b.name);
+		return names.Any () ? " [" + string.Join (", ", names) + "]" : "";
+	}
+
 	static string Xy (Vector3 p) { return string.Format ("x {0:0.00} y {1:0.00}", p.x, p.y); }
 
 	// What the screen shows.
@@ -98,7 +104,7 @@ public static class Host
 		var shown = canvas != null
 			? Enumerable.Range (0, canvas.transform.childCount).Select (canvas.transform.GetChild)
 			: UnityEngine.Object.FindObjectsOfType<Transform> ().Where (t => t.parent == null);
-		Console.WriteLine ("shown: " + string.Join (", ", shown.Where (t => t.gameObject.activeSelf).Select (t => t.name)));
+		Console.WriteLine ("shown: " + string.Join (", ", shown.Where (t => t.gameObject.activeSelf).Select (t => t.name + Buttons (t))));
 		var texts = UnityEngine.Object.FindObjectsOfType<Text> ().Where (t => t.text != "" && t.transform.parent.parent?.GetComponent<Level> () == null);
 		Console.WriteLine ("texts: " + string.Join (", ", texts.Select (t => t.name + " \"" + t.text + "\"")));
 		var sounds = UnityEngine.Object.FindObjectsOfType<AudioSource> ().Where (s => s.isPlaying);

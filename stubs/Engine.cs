@@ -100,6 +100,12 @@ namespace UnityEngine
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public T GetComponent<T> () { return go.GetComponent<T> (); }
+
+		public T[] GetComponentsInChildren<T> ()
+		{
+			return Engine.Tree (transform).Where (t => t.gameObject.activeInHierarchy).SelectMany (t => t.gameObject.components).OfType<T> ().ToArray ();
+		}
+
 		internal override bool IsDestroyed () { return destroyed || go.destroyed; }
 	}
 
@@ -271,7 +277,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		static IEnumerable<Transform> Tree (Transform t) { return new[] { t }.Concat (t.children.ToArray ().SelectMany (Tree)); }
+		internal static IEnumerable<Transform> Tree (Transform t) { return new[] { t }.Concat (t.children.ToArray ().SelectMany (Tree)); }
 
 		internal static void Refresh (Transform root)
 		{

@@ -190,6 +190,7 @@ public class Integrator : Singleton<Integrator> {
 				AndroidMessage.Create("Product Purchase Failed", result.response.ToString() + " " + result.message);
 				Singleton<Store>.Instance.CompletePurchase(result.purchase.SKU);
 			}
+			Singleton<Store>.Instance.SetButtonInteractable();
 		}
    }
    
