@@ -113,7 +113,7 @@ public static class Host
 		Player player = PlayerController.Instance.player, dog = PlayerController.Instance.dog;
 		foreach (Player p in new[] { player, dog })
 			if (p != null)
-				Console.WriteLine ((p == dog ? "dog: " : "player: ") + p.name + ", " + Xy (p.transform.position) + ", floor " + p.currentLevel?.GetId () + ", " + p.lifestage
+				Console.WriteLine ((p == dog ? "dog: " : "player: ") + p.name + ", " + Xy (p.transform.position) + (p.currentLevel != null ? ", floor " + p.currentLevel.GetId () : "") + ", " + p.lifestage
 					+ (p.isShielded ? ", shielded" : "") + (p.GetComponent<MeshRenderer> ().enabled ? "" : ", unseen"));
 		Camera camera = Camera.main;
 		Console.WriteLine (string.Format ("camera: y {0:0.00}", camera.transform.position.y));

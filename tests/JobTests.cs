@@ -103,4 +103,168 @@ public class JobTests
 		Assert.Equal ("1", Play.Text ("/Canvas/LevelReached/Text"));
 		Assert.Equal (GameSettings.Instance.interLevelGap, Camera.main.transform.position.y, 3);
 	}
+
+	[Fact]
+	public void EnemiesFillTheFloorsFromTheSecondAndRunnersPatrol ()
+	{
+		Play.Playing ();
+		var levels = LevelManager.Instance.levels;
+		int empty = 0;
+		foreach (Level level in levels) {
+			int enemies = level.GetComponentsInChildren<Enemy> ().Length;
+			Assert.True (enemies <= (level.GetId () >= 2 ? 1 : 0));
+			empty = level.GetId () >= 2 && enemies == 0 ? empty + 1 : 0;
+			Assert.True (empty <= 1);
+		}
+		Enemy runner = levels.SelectMany (l => l.GetComponentsInChildren<Enemy> ()).First (e => e.enemy_Type != Enemy.ENEMY_TYPE.Other);
+		float x = runner.transform.position.x;
+		Play.Do ("frames 10");
+		Assert.NotEqual (x, runner.transform.position.x);
+		Enemy pizzan = Play.Meet ("Pizzan").GetComponent<Enemy> ();
+		pizzan.transform.position += new Vector3 (3, 0, 0);
+		Assert.InRange (Mathf.Abs (pizzan.runDirection), GameSettings.Instance.pizzanSpeedMin, GameSettings.Instance.pizzanSpeedMax);
+	}
+
+	[Fact]
+	public void TouchingAnEnemyKillsThePlayerAndEndsTheGame ()
+	{
+		Play.Playing (() => PlayerPrefs.SetInt ("IsLeaderboardLoggedIn", 1));
+		Play.JumpUp ();
+		GameObject chef = Play.Meet ("Chef");
+		string log = Play.Do ("frames 1");
+		Assert.Contains ("Vibrate", log);
+		Assert.Equal (Player.LIFESTAGE.dying, Play.Player.lifestage);
+		Assert.True (Play.Sounding ("/Player/AudioSources/Death"));
+		Assert.Contains (Play.Player.effects, e => e.activeSelf);
+		Play.Do ("frames 20");
+		Assert.False (Play.Player.GetComponent<MeshRenderer> ().enabled);
+		Assert.False (chef.activeSelf);
+		log = Play.Do ("frames 110");
+		Assert.True (Play.Shown ("/Canvas/GameOverPanel"));
+		Assert.False (Play.Shown ("/Canvas/InGameUI"));
+		Assert.Equal ("Your Score ", Play.Text ("/Canvas/GameOverPanel/YourScore"));
+		Assert.Equal ("1", Play.Text ("/Canvas/GameOverPanel/Score"));
+		Assert.True (Play.Sounding ("/Audio/GameOver"));
+		Assert.Equal (1, PlayerPrefs.GetInt ("HiScore"));
+		Assert.Contains ("score 1 submitted", log);
+	}
+
+	[Fact]
+	public void TouchingABurgerCountsItAndItGoes ()
+	{
+		Play.Playing (() => PlayerPrefs.SetInt ("BurgersCollected", 4));
+		GameObject burger = Play.Lay ("burger");
+		Play.Do ("frames 1");
+		Assert.Equal (5, GameDB.Instance.GetCurrentCoins ());
+		Assert.Equal ("5", Play.Text ("/Canvas/InGameUI/ShopPanel/Counter"));
+		Assert.True (Play.Sounding ("/Audio/BurgerEaten"));
+		Assert.Contains (burger.GetComponent<Powerup> ().effects, e => e.activeSelf);
+		Assert.DoesNotContain (burger, Play.Player.currentLevel.powerups);
+		Play.Do ("frames 61");
+		Assert.True (burger == null);
+	}
+
+	[Fact]
+	public void AShieldSavesThePlayerFromOneEnemy ()
+	{
+		Play.Playing ();
+		Play.Lay ("Invulnerability");
+		Play.Do ("frames 1");
+		Assert.True (Play.Player.isShielded);
+		Assert.True (Play.Shown ("/Player/ShieldBubble"));
+		Assert.True (Play.Sounding ("/Audio/ShieldPickUp"));
+		float glow = Play.Get<tk2dSprite> ("/Player/ShieldBubble").color.a;
+		Play.Do ("frames 5");
+		Assert.NotEqual (glow, Play.Get<tk2dSprite> ("/Player/ShieldBubble").color.a);
+		GameObject fat = Play.Meet ("Fat");
+		Play.Do ("frames 1");
+		Assert.Equal (Player.LIFESTAGE.alive, Play.Player.lifestage);
+		Assert.False (Play.Player.isShielded);
+		Assert.Equal (Enemy.STATUS.inactive, fat.GetComponent<Enemy> ().status);
+		Assert.Contains (fat.GetComponent<EnemyEffect> ().effects, e => e.activeSelf);
+		Assert.True (Play.Sounding ("/Audio/KillEnemy"));
+		Play.Do ("frames 130");
+		Assert.False (fat.activeSelf);
+	}
+
+	[Fact]
+	public void ABoughtDogFollowsThenTakesOverAfterTheDeath ()
+	{
+		Play.Start ("Game", () => {
+			PlayerPrefs.SetInt ("TUTORIAL", 1);
+			PlayerPrefs.SetString ("Unlocked", "0|10");
+			PlayerPrefs.SetInt ("Player", 10);
+		});
+		AndroidInAppPurchaseManager.answerPaid = true;
+		Play.Do ("frames 2", "click /Canvas/MainMenuPanel/Skins", "frames 2", "press 700 640", "frames 2", "move 400 640", "frames 3", "move 100 640", "frames 3", "release", "frames 60");
+		Assert.Equal ("Doggy", Play.Text ("/CharSelect_UI/skins/Dog_UI/Canvas/Text"));
+		Play.Do ("click /Canvas/CharSelectPanel/Unlock", "frames 60", "click /Canvas/CharSelectPanel/Choose", "frames 60");
+		Player dog = PlayerController.Instance.dog;
+		Assert.Equal ("Dog", dog.name);
+		Assert.Equal (Player.LIFESTAGE.follow, dog.lifestage);
+		Play.JumpUp ();
+		Play.Do ("frames 30");
+		Assert.Equal (Play.Player.transform.position.y, dog.transform.position.y);
+		Play.Meet ("Fat");
+		Play.Do ("frames 1");
+		Assert.False (Play.Player.isShielded);
+		Play.Meet ("Chef");
+		Play.Do ("frames 1");
+		Assert.Same (dog, Play.Player);
+		Assert.Equal (0.1f, Time.timeScale);
+		Assert.True (dog.isImmortal);
+		Play.Do ("frames 100");
+		Assert.Equal (1f, Time.timeScale);
+		Assert.Equal (Player.LIFESTAGE.alive, dog.lifestage);
+		Assert.False (Play.Shown ("/Canvas/GameOverPanel"));
+		Play.Do ("frames 60");
+		Assert.False (dog.isImmortal);
+		Play.JumpUp ();
+		Assert.Equal (2, dog.currentLevel.GetId ());
+		Assert.Equal (2 * GameSettings.Instance.interLevelGap, Camera.main.transform.position.y, 3);
+		Play.Meet ("Chef");
+		Play.Do ("frames 130");
+		Assert.True (Play.Shown ("/Canvas/GameOverPanel"));
+	}
+
+	[Fact]
+	public void NextAndTempRestartReloadTheGameShowingTheNewHiScore ()
+	{
+		Play.Playing ();
+		Play.JumpUp ();
+		Play.Meet ("Chef");
+		Play.Do ("frames 130", "click /Canvas/GameOverPanel/Next", "frames 2");
+		Assert.Equal ("Hi Score 1", Play.Text ("/Canvas/MainMenuPanel/hiscore"));
+		Assert.Equal (0, Play.Player.currentLevel.GetId ());
+		Play.Do ("click /Canvas/MainMenuPanel/TapToPlay", "frames 2");
+		Play.JumpUp ();
+		Play.Meet ("Chef");
+		Play.Do ("frames 130");
+		Time.timeScale = 0.1f;
+		GameObject.Find ("/Canvas/GameOverPanel").GetComponent<TempRestart> ().Restart ();
+		Play.Do ("frames 2");
+		Assert.Equal (1f, Time.timeScale);
+		Assert.True (Play.Shown ("/Canvas/MainMenuPanel"));
+		Assert.Equal (GameController.PHASE.preGame, GameController.Instance.phase);
+	}
+
+	[Fact]
+	public void FloorsFlipAtRandomAndTheHorseBlinks ()
+	{
+		Play.Start ();
+		Play.Do ("frames 2");
+		Assert.Contains (LevelManager.Instance.levels, l => l.GetComponent<tk2dSprite> ().scale.x < 0);
+		Assert.Contains (LevelManager.Instance.levels, l => l.GetComponent<tk2dSprite> ().scale.x > 0);
+		GameObject eye = GameObject.Find ("/MainBuilding/Tile0/Horse/EyeCover");
+		Assert.True (Play.Shown ("/MainBuilding/Tile0/Horse"));
+		bool blinked = false, opened = false;
+		for (int i = 0; i < 60; i++) {
+			Play.Do ("frames 1");
+			blinked |= Play.Shown ("/MainBuilding/Tile0/Horse/EyeCover");
+			opened |= !Play.Shown ("/MainBuilding/Tile0/Horse/EyeCover");
+		}
+		Assert.True (blinked && opened);
+		Play.Get<HorseController> ("/MainBuilding/Tile0").HideHorse ();
+		Assert.False (Play.Shown ("/MainBuilding/Tile0/Horse"));
+	}
 }

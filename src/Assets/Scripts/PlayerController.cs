@@ -89,6 +89,7 @@ public class PlayerController : Singleton<PlayerController> {
 			
 			
 			player = dog;
+			player.cameraMove.SetPlayer(player);
 			player.isImmortal = true;
 
 			dog = null;
