@@ -277,7 +277,7 @@ public static class Scenes
 		laser.laserBeam.tag = "Enemy";
 		Box (laser.laserBeam, 7f, 0.2f, 0, 0);
 		level.decoration = Obj ("decoration", go.transform).transform;
-		for (int d = 1; d <= 3; d++)
+		for (int d = 1; d <= 5; d++)
 			Obj ("Front", Obj ("Decoration" + d, level.decoration).transform, 0, 0, 200);
 		Label ("Text", Obj ("Canvas", go.transform).transform);
 	}

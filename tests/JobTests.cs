@@ -47,7 +47,7 @@ public class JobTests
 		var levels = LevelManager.Instance.levels;
 		Assert.Equal (15, levels.Count);
 		Assert.Equal ("03", levels[3].transform.Find ("Canvas/Text").GetComponent<UnityEngine.UI.Text> ().text);
-		Assert.All (levels, l => Assert.Single (Enumerable.Range (0, 3), d => l.decoration.GetChild (d).gameObject.activeSelf));
+		Assert.All (levels, l => Assert.Single (Enumerable.Range (0, l.decoration.childCount), d => l.decoration.GetChild (d).gameObject.activeSelf));
 		Assert.All (levels, l => Assert.Empty (l.GetComponentsInChildren<Enemy> ()));
 		Assert.All (levels, l => Assert.Empty (l.GetComponentsInChildren<Powerup> ()));
 		Assert.Contains (levels, l => l.powerups.Count > 0);

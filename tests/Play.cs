@@ -34,7 +34,7 @@ static class Play
 		return Run (() => { foreach (string c in commands) Host.Command (c); });
 	}
 
-	static string Run (Action action)
+	public static string Run (Action action)
 	{
 		TextWriter console = Console.Out;
 		var output = new StringWriter ();
