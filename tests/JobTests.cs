@@ -51,6 +51,8 @@ public class JobTests
 		Assert.All (levels, l => Assert.Empty (l.GetComponentsInChildren<Enemy> ()));
 		Assert.All (levels, l => Assert.Empty (l.GetComponentsInChildren<Powerup> ()));
 		Assert.Contains (levels, l => l.powerups.Count > 0);
+		foreach (MidBuildingTileController tile in Object.FindObjectsOfType<MidBuildingTileController> ())
+			Assert.All (tile.floors, f => Assert.Single (f.GetComponentsInChildren<Transform> (), d => d.parent == f));
 		Assert.Equal (levels[0].transform.position.y, Play.Player.transform.position.y);
 		Assert.Equal (0, Play.Player.currentLevel.GetId ());
 	}
@@ -213,7 +215,12 @@ public class JobTests
 		Assert.Same (dog, Play.Player);
 		Assert.Equal (0.1f, Time.timeScale);
 		Assert.True (dog.isImmortal);
-		Play.Do ("frames 100");
+		bool blinked = false;
+		for (int i = 0; i < 100; i++) {
+			Play.Do ("frames 1");
+			blinked |= !dog.GetComponent<MeshRenderer> ().enabled;
+		}
+		Assert.True (blinked);
 		Assert.Equal (1f, Time.timeScale);
 		Assert.Equal (Player.LIFESTAGE.alive, dog.lifestage);
 		Assert.False (Play.Shown ("/Canvas/GameOverPanel"));

@@ -115,25 +115,39 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void LaserPowersUpFiresKillingCoolsDownAndIdles ()
+	public void LaserFiresAfterPoweringUpEndsAShieldOnCoolingDownAndKillsUnshielded ()
 	{
 		Play.Playing ();
 		Play.JumpUp ();
+		Play.Lay ("Invulnerability");
 		Laser laser = Play.Meet ("Laser").GetComponent<Laser> ();
 		Play.Do ("frames 2");
 		Assert.Equal (Laser.LASER_STATE.poweringUp, laser.laser_state);
 		Assert.True (laser.laserSpriteLeft.color.a > 0);
-		Assert.Equal (Player.LIFESTAGE.alive, Play.Player.lifestage);
 		Play.Do ("frames 300");
 		Assert.Equal (Laser.LASER_STATE.shooting, laser.laser_state);
 		Assert.True (laser.laserBeam.activeSelf);
 		Assert.True (laser.GetComponent<AudioSource> ().isPlaying);
-		Assert.Equal (Player.LIFESTAGE.dying, Play.Player.lifestage);
+		Assert.Equal (Player.LIFESTAGE.alive, Play.Player.lifestage);
+		Assert.True (Play.Player.isShielded);
 		Play.Do ("frames 90");
 		Assert.Equal (Laser.LASER_STATE.coolingDown, laser.laser_state);
 		Assert.False (laser.laserBeam.activeSelf);
+		Assert.False (Play.Player.isShielded);
 		Play.Do ("frames 92");
 		Assert.Equal (Laser.LASER_STATE.idle, laser.laser_state);
+		Play.Do ("frames 490");
+		Assert.NotEqual (Player.LIFESTAGE.alive, Play.Player.lifestage);
+	}
+
+	[Fact]
+	public void SplashIsSilentWhenSoundIsOff ()
+	{
+		Play.Start ("Splash", () => PlayerPrefs.SetInt ("SFXOFF", 1));
+		Play.Do ("frames 1");
+		Assert.False (Play.Sounding ("/SplashCustomer"));
+		Play.Do ("frames 160");
+		Assert.False (Play.Sounding ("/SplashCalvivan"));
 	}
 
 	[Fact]
