@@ -105,7 +105,7 @@ public class GP_LeaderboardResult
 public class GooglePlayManager
 {
 	static readonly GooglePlayManager manager = new GooglePlayManager ();
-	readonly Dictionary<string, long> best = new Dictionary<string, long> ();
+	internal readonly Dictionary<string, long> best = new Dictionary<string, long> ();
 
 	public static GooglePlayManager Instance { get { return manager; } }
 	public static GooglePlayManager instance { get { return manager; } }

@@ -12,6 +12,7 @@ static class Play
 		Engine.Reset ();
 		AndroidInAppPurchaseManager.answerPaid = false;
 		AndroidInAppPurchaseManager.Client.Inventory.purchased.Clear ();
+		GooglePlayManager.Instance.best.Clear ();
 		GameSettings.dead_count = 0;
 		GameSettings.if_haveloadads = GameSettings.ifloadbanner = false;
 		UnityEngine.Random.InitState (1);
