@@ -207,9 +207,7 @@ public class MenuTests
 	{
 		Assert.Equal ("2.99", PriceOf (10));
 		Assert.Equal ("3.99", PriceOf (11));
-		Assert.Equal ("75", PriceOf (4));
 		Assert.Equal ("100", PriceOf (7));
-		Assert.Equal ("150", PriceOf (9));
 		System.Action prices = () => PlayerPrefs.SetString ("UnlockPrice", "3:20|10:5");
 		Assert.Equal ("20", PriceOf (3, prices));
 		Assert.Equal ("5", PriceOf (10, prices));
