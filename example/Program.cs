@@ -122,7 +122,7 @@ public static class Host
 			var things = Enumerable.Range (0, level.enemyController.transform.childCount).Select (level.enemyController.transform.GetChild)
 				.Concat (level.powerups.Where (p => p != null).Select (p => p.transform))
 				.Where (t => t.gameObject.activeInHierarchy)
-				.Select (t => t.name.Replace ("(Clone)", "") + " " + Xy (t.position).Split (" y")[0]);
+				.Select (t => t.name.Replace ("(Clone)", "") + string.Format (" x {0:0.00}", t.position.x));
 			Console.WriteLine (string.Format ("floor {0:00} at y {1:0.00}: {2}", level.GetId (), level.transform.position.y, string.Join (", ", things)));
 		}
 	}

@@ -289,14 +289,7 @@ namespace UnityEngine
 		internal static void Refresh (Behaviour b)
 		{
 			if (building > 0 || b.IsDestroyed ()) return;
-			if (!b.gameObject.activeInHierarchy) {
-				if (b.live) {
-					b.live = false;
-					Call (b, "OnDisable", null);
-				}
-				return;
-			}
-			if (!b.awoken) {
+			if (!b.awoken && b.gameObject.activeInHierarchy) {
 				b.awoken = true;
 				Call (b, "Awake", null);
 			}
