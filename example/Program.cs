@@ -117,13 +117,20 @@ public static class Host
 					+ (p.isShielded ? ", shielded" : "") + (p.GetComponent<MeshRenderer> ().enabled ? "" : ", unseen"));
 		Camera camera = Camera.main;
 		Console.WriteLine (string.Format ("camera: y {0:0.00}", camera.transform.position.y));
+		Console.WriteLine ("building: " + string.Join (", ", camera.GetComponent<CameraMove> ().mainBuildingTiles.Select (tile => {
+			HorseObject horse = tile.GetComponent<HorseController> ()?.horseObject;
+			string y = tile.name + string.Format (" at y {0:0.00}", tile.transform.position.y);
+			if (horse == null) return y;
+			return y + (horse.gameObject.activeSelf ? " (horse" + (horse.transform.localScale.x < 0 ? ", mirrored" : "") + (horse.eyeCover.activeSelf ? ", eye covered" : "") + ")" : " (horse hidden)");
+		})));
 		float bottom = camera.ViewportToWorldPoint (new Vector3 (0, 0, 0)).y, top = camera.ViewportToWorldPoint (new Vector3 (0, 1, 0)).y;
 		foreach (Level level in LevelManager.Instance.levels.Where (l => l.transform.position.y >= bottom - 1 && l.transform.position.y <= top)) {
 			var things = Enumerable.Range (0, level.enemyController.transform.childCount).Select (level.enemyController.transform.GetChild)
 				.Concat (level.powerups.Where (p => p != null).Select (p => p.transform))
 				.Where (t => t.gameObject.activeInHierarchy)
 				.Select (t => t.name.Replace ("(Clone)", "") + string.Format (" x {0:0.00}", t.position.x));
-			Console.WriteLine (string.Format ("floor {0:00} at y {1:0.00}: {2}", level.GetId (), level.transform.position.y, string.Join (", ", things)));
+			Console.WriteLine (string.Format ("floor {0} at y {1:0.00}{2}{3}: {4}", level.transform.Find ("Canvas/Text").GetComponent<Text> ().text, level.transform.position.y,
+				level.GetComponent<tk2dSprite> ().scale.x < 0 ? ", flipped" : "", level.IsSwitched () ? ", decoration behind" : "", string.Join (", ", things)));
 		}
 	}
 }

@@ -158,7 +158,8 @@ public static class Scenes
 		gameOverPanel.gameOverHiscore = Label ("YourScore", gameOver.transform);
 		gameOverPanel.hiscoreValue = Label ("Score", gameOver.transform);
 		Btn (gameOver.transform, "Next", go => Add<NextButton> (go).OnClick);
-		Add<TempRestart> (gameOver);
+		TempRestart restart = Add<TempRestart> (gameOver);
+		Btn (gameOver.transform, "TempRestart", go => restart.Restart);
 
 		GameObject levelReached = Obj ("LevelReached", canvas);
 		LevelReachedUI levelReachedUI = Add<LevelReachedUI> (levelReached);
@@ -198,11 +199,11 @@ public static class Scenes
 		Add<SpriteRenderer> (goDoggyGo);
 
 		Transform building = Obj ("MainBuilding", null, 0, 0, 500).transform;
-		for (int t = 0; t < 2; t++) {
-			GameObject tile = Obj ("Tile" + t, building, 0, t * 12.8f);
+		for (int t = 0; t < 3; t++) {
+			GameObject tile = Obj ("Tile" + t, building, 0, t * 6.4f - 6.4f);
 			MidBuildingTileController tiles = Add<MidBuildingTileController> (tile);
-			for (int f = 0; f < 3; f++) {
-				Transform floor = Obj ("Floor" + f, tile.transform, 0, f * 4.2f).transform;
+			for (int f = 0; f < 2; f++) {
+				Transform floor = Obj ("Floor" + f, tile.transform, 0, f * 3.2f).transform;
 				for (int d = 0; d < 20; d++)
 					Obj ("Decal" + d, floor);
 				tiles.floors.Add (floor);
@@ -257,7 +258,7 @@ public static class Scenes
 	{
 		GameObject go = Obj (name, levels);
 		Level level = Add<Level> (go);
-		Add<tk2dSprite> (go).bounds = new Bounds (Vector3.zero, new Vector3 (7.2f, 0.2f, 0));
+		Add<tk2dSprite> (go).bounds = new Bounds { size = new Vector3 (7.2f, 0.2f, 0) };
 		Add<FlipperHorizontal> (go);
 		GameObject controller = Obj ("EnemyController", go.transform);
 		level.enemyController = Add<EnemyController> (controller);

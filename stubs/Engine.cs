@@ -299,6 +299,7 @@ namespace UnityEngine
 				Call (b, "OnEnable", null);
 			} else if (!shouldLive && b.live) {
 				b.live = false;
+				if (!b.gameObject.activeInHierarchy) routines.RemoveAll (r => r.owner == b);
 				Call (b, "OnDisable", null);
 			}
 		}

@@ -118,13 +118,23 @@ public class JobTests
 			empty = level.GetId () >= 2 && enemies == 0 ? empty + 1 : 0;
 			Assert.True (empty <= 1);
 		}
-		Enemy runner = levels.SelectMany (l => l.GetComponentsInChildren<Enemy> ()).First (e => e.enemy_Type != Enemy.ENEMY_TYPE.Other);
-		float x = runner.transform.position.x;
+		Enemy runner = levels.SelectMany (l => l.GetComponentsInChildren<Enemy> ()).First (e => e.enemy_Type != Enemy.ENEMY_TYPE.Other && e.enemy_Type != Enemy.ENEMY_TYPE.CoolCop);
+		int direction = System.Math.Sign (runner.runDirection);
+		float scale = runner.transform.localScale.x;
+		runner.transform.position = new Vector3 (4 * direction, runner.transform.position.y, runner.transform.position.z);
 		Play.Do ("frames 10");
-		Assert.NotEqual (x, runner.transform.position.x);
-		Enemy pizzan = Play.Meet ("Pizzan").GetComponent<Enemy> ();
-		pizzan.transform.position += new Vector3 (3, 0, 0);
-		Assert.InRange (Mathf.Abs (pizzan.runDirection), GameSettings.Instance.pizzanSpeedMin, GameSettings.Instance.pizzanSpeedMax);
+		Assert.Equal (-direction, System.Math.Sign (runner.runDirection));
+		Assert.Equal (-scale, runner.transform.localScale.x);
+		Assert.InRange (runner.transform.position.x * direction, 3, 3.9f);
+		GameObject pizzan = Play.Player.currentLevel.enemyController.transform.Find ("Pizzan").gameObject;
+		float[] speeds = new float[2];
+		for (int i = 0; i < 2; i++) {
+			pizzan.SetActive (true);
+			speeds[i] = Mathf.Abs (pizzan.GetComponent<Enemy> ().runDirection);
+			pizzan.SetActive (false);
+			Assert.InRange (speeds[i], GameSettings.Instance.pizzanSpeedMin, GameSettings.Instance.pizzanSpeedMax);
+		}
+		Assert.NotEqual (speeds[0], speeds[1]);
 	}
 
 	[Fact]
@@ -198,7 +208,8 @@ public class JobTests
 			PlayerPrefs.SetInt ("Player", 10);
 		});
 		AndroidInAppPurchaseManager.answerPaid = true;
-		Play.Do ("frames 2", "click /Canvas/MainMenuPanel/Skins", "frames 2", "press 700 640", "frames 2", "move 400 640", "frames 3", "move 100 640", "frames 3", "release", "frames 60");
+		Play.Do ("frames 2", "click /Canvas/MainMenuPanel/Skins", "frames 2");
+		Play.DragOneSkinLeft ();
 		Assert.Equal ("Doggy", Play.Text ("/CharSelect_UI/skins/Dog_UI/Canvas/Text"));
 		Play.Do ("click /Canvas/CharSelectPanel/Unlock", "frames 60", "click /Canvas/CharSelectPanel/Choose", "frames 60");
 		Player dog = PlayerController.Instance.dog;
@@ -248,21 +259,18 @@ public class JobTests
 		Play.Meet ("Chef");
 		Play.Do ("frames 130");
 		Time.timeScale = 0.1f;
-		GameObject.Find ("/Canvas/GameOverPanel").GetComponent<TempRestart> ().Restart ();
-		Play.Do ("frames 2");
+		Play.Do ("click /Canvas/GameOverPanel/TempRestart", "frames 2");
 		Assert.Equal (1f, Time.timeScale);
 		Assert.True (Play.Shown ("/Canvas/MainMenuPanel"));
 		Assert.Equal (GameController.PHASE.preGame, GameController.Instance.phase);
 	}
 
 	[Fact]
-	public void FloorsFlipAtRandomAndTheHorseBlinks ()
+	public void FloorsFlipAtRandomTheHorseBlinksAndTheBuildingClimbsSlower ()
 	{
-		Play.Start ();
-		Play.Do ("frames 2");
+		Play.Playing ();
 		Assert.Contains (LevelManager.Instance.levels, l => l.GetComponent<tk2dSprite> ().scale.x < 0);
 		Assert.Contains (LevelManager.Instance.levels, l => l.GetComponent<tk2dSprite> ().scale.x > 0);
-		GameObject eye = GameObject.Find ("/MainBuilding/Tile0/Horse/EyeCover");
 		Assert.True (Play.Shown ("/MainBuilding/Tile0/Horse"));
 		bool blinked = false, opened = false;
 		for (int i = 0; i < 60; i++) {
@@ -271,7 +279,21 @@ public class JobTests
 			opened |= !Play.Shown ("/MainBuilding/Tile0/Horse/EyeCover");
 		}
 		Assert.True (blinked && opened);
-		Play.Get<HorseController> ("/MainBuilding/Tile0").HideHorse ();
-		Assert.False (Play.Shown ("/MainBuilding/Tile0/Horse"));
+		Transform[] tiles = Camera.main.GetComponent<CameraMove> ().mainBuildingTiles.Select (t => t.transform).ToArray ();
+		float[] start = tiles.Select (t => t.position.y).ToArray ();
+		var decals = tiles[0].GetComponentsInChildren<Transform> ().Where (t => t.name.StartsWith ("Decal")).ToArray ();
+		Play.Player.currentLevel = LevelManager.Instance.levels[8];
+		Play.Player.cameraMove.UpdateMoveCamera ();
+		for (int i = 0; i < 600 && tiles[0].position.y < tiles[2].position.y; i++)
+			Play.Do ("frames 1");
+		float climb = Camera.main.transform.position.y;
+		Assert.InRange (climb, 25.6f, 26.8f);
+		Assert.Equal (start[1] + climb * GameSettings.Instance.mainBuildingMoveRatio, tiles[1].position.y, 3);
+		Assert.Equal (tiles[2].position.y + 6.4f, tiles[0].position.y, 3);
+		Assert.NotEqual (decals, tiles[0].GetComponentsInChildren<Transform> ().Where (t => t.name.StartsWith ("Decal")).ToArray ());
+		for (int i = 0; i < 9; i++) {
+			Assert.True (Play.Shown ("/MainBuilding/Tile0/Horse/EyeCover"));
+			Play.Do ("frames 1");
+		}
 	}
 }

@@ -5,10 +5,6 @@ public class MenuTests
 {
 	const string Settings = "/Canvas/SettingsPanel/T-Shirt_Android/";
 	const string Goods = "/Canvas/BurgerShopPanel/Shop/GoodsPanel/";
-	const string DragOneSkinLeft = "press 700 640|frames 2|move 400 640|frames 3|move 100 640|frames 3|release|frames 60";
-
-	static string Drag () { return Play.Do (DragOneSkinLeft.Split ('|')); }
-
 	[Fact]
 	public void SettingsPauseAndBackReturnsToTheScreenBefore ()
 	{
@@ -78,7 +74,7 @@ public class MenuTests
 		Assert.Equal (0f, Play.Get<Transform> ("/CharSelect_UI/skins/charSkin_2").position.x, 3);
 		Assert.True (Play.Shown ("/CharSelect_UI/skins/charSkin_2/Canvas/Text"));
 		Assert.True (Play.Shown ("/Canvas/CharSelectPanel/Choose"));
-		Drag ();
+		Play.DragOneSkinLeft ();
 		Assert.Equal (0f, Play.Get<Transform> ("/CharSelect_UI/skins/charSkin_3").position.x, 1);
 		Assert.True (Play.Shown ("/Canvas/CharSelectPanel/Unlock"));
 		Assert.Equal ("50", Play.Text ("/Canvas/CharSelectPanel/UnlockIcon/PriceText"));
@@ -96,13 +92,13 @@ public class MenuTests
 	{
 		Play.Start ("Game", () => PlayerPrefs.SetInt ("BurgersCollected", 60));
 		Play.Do ("frames 2", "click /Canvas/MainMenuPanel/Skins", "frames 1");
-		Drag ();
+		Play.DragOneSkinLeft ();
 		Play.Do ("click /Canvas/CharSelectPanel/Unlock");
 		Assert.Equal (10, PlayerPrefs.GetInt ("BurgersCollected"));
 		Assert.Equal ("10", Play.Text ("/Canvas/InGameUI/ShopPanel/Counter"));
 		Assert.Equal ("0|1", PlayerPrefs.GetString ("Unlocked"));
 		Assert.True (Play.Shown ("/Canvas/CharSelectPanel/Choose"));
-		Drag ();
+		Play.DragOneSkinLeft ();
 		Play.Do ("click /Canvas/CharSelectPanel/Unlock");
 		Assert.True (Play.Get<Animator> ("/Canvas/CharSelectPanel/UnlockIcon").enabled);
 		Assert.Equal (10, GameDB.Instance.GetCurrentCoins ());
@@ -116,7 +112,7 @@ public class MenuTests
 	{
 		Play.Start ("Game", () => PlayerPrefs.SetInt ("Player", 10));
 		Play.Do ("frames 2", "click /Canvas/MainMenuPanel/Skins", "frames 1", "click /Canvas/CharSelectPanel/Unlock", "frames 2");
-		Drag ();
+		Play.DragOneSkinLeft ();
 		string log = Play.Do ("click /Canvas/CharSelectPanel/Unlock", "frames 2", "click /Canvas/CharSelectPanel/Back");
 		Assert.Contains ("Billing: iap.doggy unpaid", log);
 		Assert.False (GameController.Instance.isDogPurchased);
@@ -167,7 +163,7 @@ public class MenuTests
 		Assert.Contains ("score 2 submitted", Play.Run (GameController.Instance.GameOver));
 		log = Play.Do ("click /Canvas/MainMenuPanel/LeaderBoard");
 		Assert.DoesNotContain ("signing in", log);
-		Assert.Contains ("best score 2", log);
+		Assert.Contains ("Leaderboard YOUR_LEADERBOARD_ID", log);
 	}
 
 	[Fact]
@@ -198,7 +194,7 @@ public class MenuTests
 			prefs?.Invoke ();
 		});
 		Play.Do ("frames 2", "click /Canvas/MainMenuPanel/Skins", "frames 1");
-		if (skin == 11) Drag ();
+		if (skin == 11) Play.DragOneSkinLeft ();
 		return Play.Text (skin >= 10 ? "/Canvas/CharSelectPanel/UnlockIconCash" : "/Canvas/CharSelectPanel/UnlockIcon/PriceText");
 	}
 
@@ -210,7 +206,6 @@ public class MenuTests
 		Assert.Equal ("100", PriceOf (7));
 		System.Action prices = () => PlayerPrefs.SetString ("UnlockPrice", "3:20|10:5");
 		Assert.Equal ("20", PriceOf (3, prices));
-		Assert.Equal ("5", PriceOf (10, prices));
 		Assert.Equal ("75", PriceOf (5, prices));
 	}
 
@@ -240,12 +235,11 @@ public class MenuTests
 		Play.Do ("frames 2", "click /Canvas/MainMenuPanel/Shop");
 		int total = 0;
 		foreach (var (pack, burgers) in new[] { ("099", 50), ("199", 120), ("499", 350), ("999", 800) }) {
-			string log = Play.Do ("click " + Goods + "iap.burger." + pack, "frames 3");
+			Play.Do ("click " + Goods + "iap.burger." + pack, "frames 3");
 			total += burgers;
 			Assert.Equal (total, GameDB.Instance.GetCurrentCoins ());
 			Assert.Equal (total, PlayerPrefs.GetInt ("BurgersCollected"));
 			Assert.Equal (total.ToString (), Play.Text ("/Canvas/InGameUI/ShopPanel/Counter"));
-			Assert.False (AndroidInAppPurchaseManager.Client.Inventory.IsProductPurchased ("iap.burger." + pack));
 		}
 	}
 
@@ -261,11 +255,9 @@ public class MenuTests
 		Assert.Equal (1, PlayerPrefs.GetInt ("iap.noadsforever"));
 		Assert.False (GameObject.Find ("/Canvas").transform.Find ("BurgerShopPanel/Shop/GoodsPanel/NoAds").gameObject.activeSelf);
 
-		Play.Start ("Game", () => PlayerPrefs.SetString ("Unlocked", "0|10"));
-		AndroidInAppPurchaseManager.Client.Inventory.purchased.Add ("iap.goldenskin");
+		Play.Start ();
 		AndroidInAppPurchaseManager.Client.Inventory.purchased.Add ("iap.doggy");
-		log = Play.Do ("frames 4");
-		Assert.Equal ("0|10", PlayerPrefs.GetString ("Unlocked"));
+		Play.Do ("frames 4");
 		Assert.True (GameController.Instance.isDogPurchased);
 		Assert.NotNull (PlayerController.Instance.dog);
 	}

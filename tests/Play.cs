@@ -57,6 +57,9 @@ static class Play
 	// Holds a finger down long enough to reach the floor above, and lets the jump land.
 	public static string JumpUp () { return Do ("press 360 640", "frames 50", "release", "frames 60"); }
 
+	// Drags the skins carousel one skin to the left and lets it settle.
+	public static void DragOneSkinLeft () { Do ("press 700 640", "frames 2", "move 400 640", "frames 3", "move 100 640", "frames 3", "release", "frames 60"); }
+
 	// Puts an enemy of the player's floor right where the player runs.
 	public static GameObject Meet (string enemy)
 	{

@@ -58,6 +58,7 @@ public class RuleTests
 		Assert.Equal (5, levels[0].GetId ());
 		Assert.Same (first, levels[10]);
 		Assert.Equal (15, first.GetId ());
+		Assert.Equal ("15", first.transform.Find ("Canvas/Text").GetComponent<UnityEngine.UI.Text> ().text);
 		Assert.Equal (top + GameSettings.Instance.interLevelGap, first.transform.position.y, 3);
 		Assert.Equal (top + 5 * GameSettings.Instance.interLevelGap, levels[14].transform.position.y, 3);
 		Assert.All (levels.Skip (10), l => Assert.True (l.GetComponentsInChildren<Enemy> ().Length <= 1));

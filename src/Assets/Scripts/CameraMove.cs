@@ -11,15 +11,21 @@ public class CameraMove : MonoBehaviour {
 	Player player;
 	float yOffset;
 	float yTarget;
+	float tileSpacing;
 
 	public void Init () {
 		yTarget = transform.position.y;
+		tileSpacing = Mathf.Abs (mainBuildingTiles [1].transform.position.y - mainBuildingTiles [0].transform.position.y);
 		for (int i = 0; i < mainBuildingTiles.Count; i++) {
-			HorseController horse = mainBuildingTiles [i].GetComponent<HorseController> ();
-			if (horse != null) {
-				horse.HideHorse ();
-				horse.RandomShowHorse ();
-			}
+			ShowRandomHorse (mainBuildingTiles [i]);
+		}
+	}
+
+	void ShowRandomHorse (GameObject tile) {
+		HorseController horse = tile.GetComponent<HorseController> ();
+		if (horse != null) {
+			horse.HideHorse ();
+			horse.RandomShowHorse ();
 		}
 	}
 
@@ -39,7 +45,23 @@ public class CameraMove : MonoBehaviour {
 		float yBehind = yTarget - transform.position.y;
 		if (yBehind > 0) {
 			float speed = Mathf.Clamp (yBehind * GameSettings.Instance.cameraSpeedMin, GameSettings.Instance.cameraSpeedMin, GameSettings.Instance.cameraSpeedMax);
-			transform.position += new Vector3 (0, Mathf.Min (speed * Time.deltaTime, yBehind), 0);
+			float step = Mathf.Min (speed * Time.deltaTime, yBehind);
+			transform.position += new Vector3 (0, step, 0);
+			MoveBuilding (step * GameSettings.Instance.mainBuildingMoveRatio);
+		}
+	}
+
+	// the building behind climbs slower than the camera; a tile that drops below the view moves on top of the others
+	void MoveBuilding (float step) {
+		float bottom = GetComponent<Camera> ().ViewportToWorldPoint (Vector3.zero).y;
+		for (int i = 0; i < mainBuildingTiles.Count; i++) {
+			Transform tile = mainBuildingTiles [i].transform;
+			tile.position += new Vector3 (0, step, 0);
+			if (tile.position.y + tileSpacing < bottom) {
+				tile.position += new Vector3 (0, tileSpacing * mainBuildingTiles.Count, 0);
+				tile.GetComponent<MidBuildingTileController> ().ShowRandomDecals ();
+				ShowRandomHorse (tile.gameObject);
+			}
 		}
 	}
 }

@@ -284,6 +284,7 @@ public class LevelManager : Singleton<LevelManager> {
             int newId = lastLevel.id + 1;
             
             levels[0].id = newId;
+            levels[0].transform.FindChild("Canvas/Text").GetComponent<Text>().text = newId.ToString("00");
             levels[0].enemyController.gameObject.SetActive(false);
             levels[0].enemyController.gameObject.SetActive(true);
             levels[0].transform.position = newPosition;
