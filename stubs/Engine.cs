@@ -246,7 +246,7 @@ namespace UnityEngine
 			foreach (Behaviour b in snapshot)
 				if (b.live && b.started) Call (b, "Update", null);
 			foreach (Routine r in routines.ToArray ()) {
-				if (r.owner.IsDestroyed () || !r.owner.gameObject.activeInHierarchy) routines.Remove (r);
+				if (r.owner.IsDestroyed ()) routines.Remove (r);
 				else if (frame >= r.resumeFrame && Time.time >= r.resumeAt && !Step (r)) routines.Remove (r);
 			}
 			Triggers ();
@@ -289,6 +289,7 @@ namespace UnityEngine
 		internal static void Refresh (Behaviour b)
 		{
 			if (building > 0 || b.IsDestroyed ()) return;
+			if (!b.gameObject.activeInHierarchy) routines.RemoveAll (r => r.owner == b);
 			if (!b.awoken && b.gameObject.activeInHierarchy) {
 				b.awoken = true;
 				Call (b, "Awake", null);
@@ -299,7 +300,6 @@ namespace UnityEngine
 				Call (b, "OnEnable", null);
 			} else if (!shouldLive && b.live) {
 				b.live = false;
-				if (!b.gameObject.activeInHierarchy) routines.RemoveAll (r => r.owner == b);
 				Call (b, "OnDisable", null);
 			}
 		}

@@ -280,17 +280,18 @@ public class JobTests
 		}
 		Assert.True (blinked && opened);
 		Transform[] tiles = Camera.main.GetComponent<CameraMove> ().mainBuildingTiles.Select (t => t.transform).ToArray ();
-		float[] start = tiles.Select (t => t.position.y).ToArray ();
-		var decals = tiles[0].GetComponentsInChildren<Transform> ().Where (t => t.name.StartsWith ("Decal")).ToArray ();
+		float tile1 = tiles[1].position.y;
+		Transform[] Decals () { return tiles[0].GetComponentsInChildren<Transform> ().Where (t => t.name.StartsWith ("Decal")).ToArray (); }
+		Transform[] decals = Decals ();
 		Play.Player.currentLevel = LevelManager.Instance.levels[8];
 		Play.Player.cameraMove.UpdateMoveCamera ();
 		for (int i = 0; i < 600 && tiles[0].position.y < tiles[2].position.y; i++)
 			Play.Do ("frames 1");
 		float climb = Camera.main.transform.position.y;
 		Assert.InRange (climb, 25.6f, 26.8f);
-		Assert.Equal (start[1] + climb * GameSettings.Instance.mainBuildingMoveRatio, tiles[1].position.y, 3);
+		Assert.Equal (tile1 + climb * GameSettings.Instance.mainBuildingMoveRatio, tiles[1].position.y, 3);
 		Assert.Equal (tiles[2].position.y + 6.4f, tiles[0].position.y, 3);
-		Assert.NotEqual (decals, tiles[0].GetComponentsInChildren<Transform> ().Where (t => t.name.StartsWith ("Decal")).ToArray ());
+		Assert.NotEqual (decals, Decals ());
 		for (int i = 0; i < 9; i++) {
 			Assert.True (Play.Shown ("/MainBuilding/Tile0/Horse/EyeCover"));
 			Play.Do ("frames 1");
