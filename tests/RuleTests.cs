@@ -24,7 +24,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void LevelManagerFindsTheFloorBelowAndAbove ()
+	public void LevelManagerFindsTheFloorBelowAboveAndLowestInView ()
 	{
 		Play.Start ();
 		Play.Do ("frames 2");
@@ -40,6 +40,8 @@ public class RuleTests
 		Assert.Null (LevelManager.Instance.GetLevelBelow (probe));
 		probe.position = levels[14].transform.position;
 		Assert.Null (LevelManager.Instance.GetLevelAbove (probe));
+		Camera.main.transform.position = new Vector3 (0, levels[2].transform.position.y + Camera.main.orthographicSize - 0.1f, -10);
+		Assert.Equal (levels[2].transform.position, LevelManager.Instance.GetLowestLevelPosition ());
 	}
 
 	[Fact]
@@ -63,6 +65,7 @@ public class RuleTests
 		Assert.Equal (top + 5 * GameSettings.Instance.interLevelGap, levels[14].transform.position.y, 3);
 		Assert.All (levels.Skip (10), l => Assert.True (l.GetComponentsInChildren<Enemy> ().Length <= 1));
 		Assert.All (levels.Skip (10), l => Assert.Single (Enumerable.Range (0, l.decoration.childCount), d => l.decoration.GetChild (d).gameObject.activeSelf));
+		Assert.InRange (first.ShowRandomDecorations (Enumerable.Range (0, first.decoration.childCount).ToList ()), 0, first.decoration.childCount - 1);
 	}
 
 	[Fact]

@@ -48,7 +48,7 @@ public class Level : MonoBehaviour {
       
       int index = -1;
       if (decoration.childCount > 0) {
-         index = allowedDecorations[Random.Range(0, allowedDecorations.Count)];
+         index = allowedDecorations.Count > 0 ? allowedDecorations[Random.Range(0, allowedDecorations.Count)] : Random.Range(0, decoration.childCount);
          decoration.GetChild(index).gameObject.SetActive(true);
       }
       return index;

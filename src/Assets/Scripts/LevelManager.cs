@@ -256,7 +256,7 @@ public class LevelManager : Singleton<LevelManager> {
       float cameraTop = Camera.main.ViewportToWorldPoint(new Vector2(0.5f, 1)).y;
 
       for (int i = 1; i < levels.Count; i++) {
-         if (lowest.transform.position.y > levels[i].transform.position.y) {
+         if (lowest.transform.position.y > levels[i].transform.position.y || lowest.transform.position.y < cameraBottom) {
             if (levels[i].transform.position.y >= cameraBottom) {
                if (levels[i].transform.position.y <= cameraTop) {
                   lowest = levels[i];

@@ -410,7 +410,7 @@ public class Player : MonoBehaviour
 		
 		if (Singleton<GameController>.Instance.selectedSkin == 3) fallingTime /= 2;
 
-		anim.speed = fallingTime;
+		anim.speed = 1f / fallingTime;
 		anim.SetTrigger("JumpFallStart");
 	}
 

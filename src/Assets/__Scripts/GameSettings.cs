@@ -758,7 +758,7 @@ public class GameSettings : Singleton<GameSettings>
     {
         for (int i = 0; i < 20; i++)
         {
-            _availableIndexes.Add(i);
+            if (!_availableIndexes.Contains(i) && !_restrictedIndexes.Contains(i)) _availableIndexes.Add(i);
         }
     }
 

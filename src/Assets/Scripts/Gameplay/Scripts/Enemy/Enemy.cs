@@ -214,6 +214,7 @@ public class Enemy : MonoBehaviour
 		{
 			if(Random.value<0.5f)
 			{//Initial Going Left
+				SetBoudaries();
 				runDirection*=-1;
 				transform.localScale = new Vector3(-transform.localScale.x,transform.localScale.y,transform.localScale.z);
 				transform.position = new Vector3(xRandom,transform.position.y,transform.position.z);
