@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class JobTests
+public class GameplayTests
 {
 	[Fact]
 	public void SplashShowsTheCustomerLogoThenTheStudioLogoThenLoadsTheGame ()
